@@ -428,7 +428,7 @@ namespace forVGA
                     File.Delete(save);
                 FileStream fon = File.Create(save);
                 Bitmap img = new Bitmap(Image.FromFile(path));
-                if (img.Width > 256 || img.Height > 200)
+                if (img.Width > 255 || img.Height > 200)
                 {
                     fon.Close();
                     MessageBox.Show("Картинка превыышает 255х200!", "Warning!",
@@ -476,8 +476,7 @@ namespace forVGA
         }
 
         /// <summary>
-        /// Saves the palette-reduced image as to8Bit.bmp in the working directory. Save on a Bitmap
-        /// with no format given writes PNG data, whatever the extension.
+        /// Saves the palette-reduced image as to8Bit.bmp, in BMP format, in the working directory.
         /// </summary>
         void button3_Click(object sender, EventArgs e)
         {
@@ -491,7 +490,7 @@ namespace forVGA
                 img = to8bit(img);
                 // The bitmap keeps its loaded pixel format. Only the colours are limited to the
                 // palette; the pixel depth is not changed.
-                img.Save("to8Bit.bmp");
+                img.Save("to8Bit.bmp", ImageFormat.Bmp);
             }
         }
 
