@@ -79,8 +79,8 @@ test_to8bit() {
   convert -size 2x1 xc:'rgb(10,10,10)' -fill 'rgb(250,5,5)' -draw 'point 1,0' -type TrueColor pair.png
   press '^to 8bit img' pair.png && waitfor '^Info$' && xdotool key Return && waitfor -f to8Bit.bmp || return 1
   sleep 1
-  [ "$(head -c 2 to8Bit.bmp)" = BM ] && convert to8Bit.bmp txt:- | grep -q '^0,0: (16,16,16' &&
-    convert to8Bit.bmp txt:- | grep -q '^1,0: (255,0,0'
+  pixels=$(convert to8Bit.bmp txt:-)
+  [ "$(head -c 2 to8Bit.bmp)" = BM ] && grep -q '^0,0: (16,16,16' <<<"$pixels" && grep -q '^1,0: (255,0,0' <<<"$pixels"
 }
 
 for t in start fon_320x200 fon_other_size img to8bit; do
