@@ -71,7 +71,8 @@ namespace forVGA
                 save = "fon.dat";
                 // The bitmap is copied from the loaded image, so the pixel loops below work on a
                 // Bitmap of the same size.
-                Bitmap img = new Bitmap(Image.FromFile(path));
+                Bitmap img;
+                using (Image file = Image.FromFile(path)) img = new Bitmap(file);
                 // Only images that are exactly 320×200 skip scaling. Every other size must be
                 // confirmed by the user before anything is written.
                 if (img.Width != 320 || img.Height != 200)
@@ -422,12 +423,13 @@ namespace forVGA
             {
                 path = dlg.FileName;
                 save = "selector.dat";
+                Bitmap img;
+                using (Image file = Image.FromFile(path)) img = new Bitmap(file);
                 // The output file is created before the size check. A rejected image therefore
                 // leaves an empty selector.dat.
                 if (File.Exists(save))
                     File.Delete(save);
                 FileStream fon = File.Create(save);
-                Bitmap img = new Bitmap(Image.FromFile(path));
                 if (img.Width > 255 || img.Height > 200)
                 {
                     fon.Close();
@@ -486,7 +488,8 @@ namespace forVGA
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 path = dlg.FileName;
-                Bitmap img = new Bitmap(Image.FromFile(path));
+                Bitmap img;
+                using (Image file = Image.FromFile(path)) img = new Bitmap(file);
                 img = to8bit(img);
                 // The bitmap keeps its loaded pixel format. Only the colours are limited to the
                 // palette; the pixel depth is not changed.
@@ -551,14 +554,15 @@ namespace forVGA
             using (var ms = new MemoryStream(Resources.PixelFont))
             {
                 // AddMemoryFont takes a pointer to unmanaged memory, so the resource bytes are
-                // copied into a CoTaskMem block first.
+                // copied into a CoTaskMem block first. The block must live as long as the
+                // collection, so both are released when the form is disposed.
                 IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem((int)ms.Length);
                 byte[] fontdata = new byte[ms.Length];
                 ms.Read(fontdata, 0, (int)ms.Length);
                 System.Runtime.InteropServices.Marshal.Copy(fontdata, 0, ptr, (int)ms.Length);
                 private_fonts.AddMemoryFont(ptr, (int)ms.Length);
                 ms.Close();
-                System.Runtime.InteropServices.Marshal.FreeCoTaskMem(ptr);
+                Disposed += delegate { private_fonts.Dispose(); System.Runtime.InteropServices.Marshal.FreeCoTaskMem(ptr); };
             }
             // This assumes the resource holds at least one font family. Families[0] throws if the
             // collection is empty.
