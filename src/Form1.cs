@@ -123,7 +123,7 @@ namespace forVGA
                     for (int X = 0; X < sourse.Width; X++)
                     {
                         pixelColor = sourse.GetPixel(X, Y);
-                        sourse.SetPixel(X, Y, Nearest.GetNearestWebColor(pixelColor));
+                        sourse.SetPixel(X, Y, Nearest.GetNearestVGAColor(pixelColor));
                         progressBar1.Value += 1;
                     };
                     // Pumping messages once per row keeps the window repainting and the progress

@@ -11,17 +11,17 @@ namespace forVGA
     /// </summary>
     class Nearest
     {
-        private static ArrayList WebColors;
+        private static ArrayList VGAColors;
         /// <summary>
         /// Only R, G and B are compared, so the input's alpha is ignored. The result is always one
         /// of the palette entries, with alpha 255. For example, (10,10,10) is about 17.3 from black
         /// but about 10.4 from (16,16,16), so (16,16,16) is returned.
         /// </summary>
-        public static Color GetNearestWebColor(Color input_color)
+        public static Color GetNearestVGAColor(Color input_color)
         {
             // The palette list is rebuilt on every call and stored in the shared static field
             // before the search reads it.
-            WebColors = GetVGAColors();
+            VGAColors = GetVGAColors();
 
             Double R_input = Convert.ToDouble(input_color.R);
             Double G_input = Convert.ToDouble(input_color.G);
@@ -36,7 +36,7 @@ namespace forVGA
             // never is.
             Color final_result = Color.Empty;
 
-            foreach (Color arrayitem in WebColors)
+            foreach (Color arrayitem in VGAColors)
             {
                 double r_param = Convert.ToDouble(arrayitem.R);
                 double g_param = Convert.ToDouble(arrayitem.G);
