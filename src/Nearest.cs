@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Collections;
-using System.Reflection;
 
 namespace forVGA
 {
@@ -73,10 +72,6 @@ namespace forVGA
         /// </summary>
         private static ArrayList GetVGAColors()
         {
-            Type colors = typeof(System.Drawing.Color);
-
-            PropertyInfo[] properties = colors.GetProperties(BindingFlags.Static | BindingFlags.Public);
-
             // Every entry is created with FromArgb(r, g, b), so each one has alpha 255.
             ArrayList cse = new ArrayList();
 
