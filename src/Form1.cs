@@ -35,9 +35,9 @@ namespace forVGA
             {
                 for (int X = 0; X < 320; X++)
                 {
-                    int r = Convert.ToInt32(img.GetPixel(X, Y).R.ToString());
-                    int g = Convert.ToInt32(img.GetPixel(X, Y).G.ToString());
-                    int b = Convert.ToInt32(img.GetPixel(X, Y).B.ToString());
+                    int r = img.GetPixel(X, Y).R;
+                    int g = img.GetPixel(X, Y).G;
+                    int b = img.GetPixel(X, Y).B;
                     // Builds a six-digit lowercase RRGGBB key, padding each channel to two digits.
                     // For example, R=10, G=255, B=0 gives "0aff00". Without the padding, "aff0"
                     // would match no case.
@@ -81,11 +81,9 @@ namespace forVGA
                                                         "Её прийдется заскелить. Продолжаем?", "Warning!", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                     if (mBox == DialogResult.Yes)
                     {
-                        Image scaleimg = img;
                         // ScaleImage keeps the aspect ratio and fills any margins with white, so
                         // the output is always 320×200.
-                        scaleimg = ScaleImage(scaleimg, 320, 200);
-                        img = new Bitmap(scaleimg);
+                        img = new Bitmap(ScaleImage(img, 320, 200));
                         createFon(img, "fon.dat");
                     }
                     else
@@ -453,9 +451,9 @@ namespace forVGA
                     {
                         for (X = 0; X < img.Width; X++)
                         {
-                            r = Convert.ToInt32(img.GetPixel(X, Y).R.ToString());
-                            g = Convert.ToInt32(img.GetPixel(X, Y).G.ToString());
-                            b = Convert.ToInt32(img.GetPixel(X, Y).B.ToString());
+                            r = img.GetPixel(X, Y).R;
+                            g = img.GetPixel(X, Y).G;
+                            b = img.GetPixel(X, Y).B;
                             temp = "";
                             hex = Convert.ToString(r, 16);
                             if (hex.Length == 1) temp += "0" + Convert.ToString(r, 16);
@@ -513,10 +511,10 @@ namespace forVGA
             {
                 context.FillRectangle(Brushes.White, 0, 0, width, height);
                 context.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                float srcwidth = (float)source.Width;
-                float srcheight = (float)source.Height;
-                float dstwidth = (float)width;
-                float dstheight = (float)height;
+                float srcwidth = source.Width;
+                float srcheight = source.Height;
+                float dstwidth = width;
+                float dstheight = height;
                 // For example, a 100×50 source on 320×200 is drawn at (110,75) with no resampling.
                 if (srcwidth <= dstwidth && srcheight <= dstheight)
                 {
@@ -529,7 +527,7 @@ namespace forVGA
                 else if (srcwidth / srcheight > dstwidth / dstheight)
                 {
                     float cy = srcheight / srcwidth * dstwidth;
-                    float top = ((float)dstheight - cy) / 2.0f;
+                    float top = (dstheight - cy) / 2.0f;
                     // A margin under one pixel is dropped so that the image starts at the edge and
                     // no thin white line appears.
                     if (top < 1.0f) top = 0;
@@ -538,7 +536,7 @@ namespace forVGA
                 else //高窄
                 {
                     float cx = srcwidth / srcheight * dstheight;
-                    float left = ((float)dstwidth - cx) / 2.0f;
+                    float left = (dstwidth - cx) / 2.0f;
                     if (left < 1.0f) left = 0;
                     context.DrawImage(source, left, 0, cx, dstheight);
                 }
