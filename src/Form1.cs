@@ -84,7 +84,7 @@ namespace forVGA
                         // ScaleImage keeps the aspect ratio and fills any margins with white, so
                         // the output is always 320×200.
                         img = new Bitmap(ScaleImage(img, 320, 200));
-                        createFon(img, "fon.dat");
+                        createFon(img, save);
                     }
                     else
                     {
@@ -92,7 +92,7 @@ namespace forVGA
                         MessageBox.Show("Ок... Ищи другую картинку", ":(", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
-                else createFon(img, "fon.dat");
+                else createFon(img, save);
             }
         }
 
